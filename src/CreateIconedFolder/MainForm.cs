@@ -263,12 +263,15 @@ namespace CreateIconedFolder
 				DirectoryInfo diTarget = new DirectoryInfo(folderName);
 				string targetINIfile = Path.Combine(folderName, iniFile);  
 
+				// Clear the attributes of an existing desktop.ini so that it can be overwritten.
+				if (File.Exists(targetINIfile)) File.SetAttributes(targetINIfile, FileAttributes.Normal);
+				
 				// Write desktop.ini contents.
 				using (StreamWriter sw = new StreamWriter(targetINIfile))
 				{
 					sw.WriteLine("[.ShellClassInfo]");
-					sw.WriteLine("ConfirmFileOp={0}", confirmDelete);
-					sw.WriteLine("NoSharing={0}", preventSharing );
+					sw.WriteLine("ConfirmFileOp={0}", confirmDelete ? 1 : 0);
+					sw.WriteLine("NoSharing={0}", preventSharing ? 1 : 0);
 					sw.WriteLine("IconFile={0}", iconFile);
 					sw.WriteLine("IconIndex={0}", iconIndex);
 					sw.WriteLine("InfoTip={0}", toolTip);
@@ -329,9 +332,11 @@ namespace CreateIconedFolder
 		void btnCreate_Click(object sender, EventArgs e)
 		{
 			// Create the Iconed Folder.
-			bool success = this.CreateIconedFolder(txtFolder.Text, 
+			int iconIndex;
+			bool success = int.TryParse(txtIconIndex.Text, out iconIndex) && 
+			               this.CreateIconedFolder(txtFolder.Text, 
 			                                       txtIconFile.Text, 
-			                                       int.Parse(txtIconIndex.Text), 
+			                                       iconIndex, 
 			                                       txtInfoTip.Text, 
 			                                       chkPreventSharing.Checked, 
 			                                       chkConfirmDelete.Checked);

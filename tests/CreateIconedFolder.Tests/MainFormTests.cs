@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace CreateIconedFolder.Tests
@@ -47,8 +48,25 @@ namespace CreateIconedFolder.Tests
 		{
 			Assert.True(Call("CreateIconedFolder", folder, "my.ico", 3, "A tip", true, false));
 			
-			Assert.Equal(new[] { "[.ShellClassInfo]", "ConfirmFileOp=False", "NoSharing=True", "IconFile=my.ico", "IconIndex=3", "InfoTip=A tip" },
+			Assert.Equal(new[] { "[.ShellClassInfo]", "ConfirmFileOp=0", "NoSharing=1", "IconFile=my.ico", "IconIndex=3", "InfoTip=A tip" },
 			             File.ReadAllLines(Path.Combine(folder, "desktop.ini")));
+		}
+		
+		[Fact]
+		public void CreateClickedWithAnIconIndexThatIsNotANumberWritesNothing()
+		{
+			((TextBox)typeof(frmMain).GetField("txtFolder", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text = folder;
+			((TextBox)typeof(frmMain).GetField("txtIconIndex", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Text = "";
+			
+			// Close the result message box that the click shows.
+			using (Timer timer = new Timer { Interval = 200 })
+			{
+				timer.Tick += delegate { for (int i = Application.OpenForms.Count - 1; i >= 0; i--) if (Application.OpenForms[i] != form) Application.OpenForms[i].Close(); };
+				timer.Start();
+				typeof(frmMain).GetMethod("btnCreate_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+			}
+			
+			Assert.False(File.Exists(Path.Combine(folder, "desktop.ini")));
 		}
 		
 		[Fact]
