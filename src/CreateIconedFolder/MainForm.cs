@@ -115,8 +115,7 @@ namespace CreateIconedFolder
 			// 
 			// txtFolder
 			// 
-			this.txtFolder.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-									| System.Windows.Forms.AnchorStyles.Right)));
+			this.txtFolder.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.txtFolder.Location = new System.Drawing.Point(107, 6);
 			this.txtFolder.Name = "txtFolder";
 			this.txtFolder.Size = new System.Drawing.Size(200, 20);
@@ -124,8 +123,7 @@ namespace CreateIconedFolder
 			// 
 			// txtIconFile
 			// 
-			this.txtIconFile.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-									| System.Windows.Forms.AnchorStyles.Right)));
+			this.txtIconFile.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.txtIconFile.Location = new System.Drawing.Point(107, 32);
 			this.txtIconFile.Name = "txtIconFile";
 			this.txtIconFile.Size = new System.Drawing.Size(200, 20);
@@ -134,8 +132,7 @@ namespace CreateIconedFolder
 			// 
 			// txtIconIndex
 			// 
-			this.txtIconIndex.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-									| System.Windows.Forms.AnchorStyles.Right)));
+			this.txtIconIndex.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.txtIconIndex.Location = new System.Drawing.Point(107, 58);
 			this.txtIconIndex.Name = "txtIconIndex";
 			this.txtIconIndex.Size = new System.Drawing.Size(200, 20);
@@ -144,8 +141,7 @@ namespace CreateIconedFolder
 			// 
 			// txtInfoTip
 			// 
-			this.txtInfoTip.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-									| System.Windows.Forms.AnchorStyles.Right)));
+			this.txtInfoTip.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
 			this.txtInfoTip.Location = new System.Drawing.Point(107, 84);
 			this.txtInfoTip.Name = "txtInfoTip";
 			this.txtInfoTip.Size = new System.Drawing.Size(200, 20);
