@@ -246,7 +246,7 @@ namespace CreateIconedFolder
 			return this.CreateIconedFolder(folderName, iconFile, 0, "", false, true);
 		}
 		
-		private bool CreateIconedFolder(string folderName, string iconFile, int iconIndex, string toolTip, bool preventSharing, bool confirmDelete)
+		private bool CreateIconedFolder(string folderName, string iconFile, int iconIndex, string infoTip, bool preventSharing, bool confirmDelete)
 		{
 			const string iniFile = "desktop.ini";
 			
@@ -270,7 +270,7 @@ namespace CreateIconedFolder
 					sw.WriteLine("NoSharing={0}", preventSharing ? 1 : 0);
 					sw.WriteLine("IconFile={0}", iconFile);
 					sw.WriteLine("IconIndex={0}", iconIndex);
-					sw.WriteLine("InfoTip={0}", toolTip);
+					sw.WriteLine("InfoTip={0}", infoTip);
 					sw.Close();
 				}
 
