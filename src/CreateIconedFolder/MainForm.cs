@@ -351,8 +351,7 @@ namespace CreateIconedFolder
 			if (!string.IsNullOrEmpty(txtFolder.Text))
 				fbd.SelectedPath = txtFolder.Text;
 			
-			DialogResult dr = fbd.ShowDialog();
-			if (dr == DialogResult.OK)
+			if (fbd.ShowDialog() == DialogResult.OK)
 			   txtFolder.Text = fbd.SelectedPath;
 		}
 		void cmdUndo_Click(object sender, EventArgs e)
